@@ -75,7 +75,7 @@ namespace _garmelix
             if (Input.GetKeyDown(KeyCode.T))
             {
                 // T resets the stored high score to zero.
-                PlayerPrefs.SetInt("keyHighScore", 0);
+                PlayerPrefs.SetInt("keyHighScore193443", 0);
             }
             if (Input.GetKey(KeyCode.RightArrow) || Input.GetKey(KeyCode.D))
             {
