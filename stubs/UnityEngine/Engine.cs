@@ -104,7 +104,7 @@ namespace UnityEngine
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
-                    if (Body(all[i]) != Body(all[j]) && all[i].Overlaps(all[j].transform.position, all[j].Size()))
+                    if (Body(all[i]) != Body(all[j]) && all[i].Overlaps(all[j].transform.position, all[j].Box()))
                         now.Add((all[i], all[j]));
             foreach (var pair in now)
                 Contact(pair, touching.Contains(pair) ? "Stay" : "Enter");

@@ -11,13 +11,18 @@ namespace UnityEngine
         /// <summary>The box's size before the object's scale.</summary>
         internal virtual Vector2 Size() => Vector2.zero;
 
-        /// <summary>Whether this collider's box, scaled by lossyScale, overlaps the given box.</summary>
-        internal bool Overlaps(Vector2 center, Vector2 size)
+        /// <summary>The box's size scaled by lossyScale.</summary>
+        internal Vector2 Box()
         {
             Vector3 s = transform.lossyScale;
-            Vector2 own = Size(), p = transform.position;
-            return Math.Abs(p.x - center.x) * 2f < own.x * Math.Abs(s.x) + size.x
-                && Math.Abs(p.y - center.y) * 2f < own.y * Math.Abs(s.y) + size.y;
+            return new Vector2(Size().x * Math.Abs(s.x), Size().y * Math.Abs(s.y));
+        }
+
+        /// <summary>Whether this collider's scaled box overlaps the given box.</summary>
+        internal bool Overlaps(Vector2 center, Vector2 size)
+        {
+            Vector2 own = Box(), p = transform.position;
+            return Math.Abs(p.x - center.x) * 2f < own.x + size.x && Math.Abs(p.y - center.y) * 2f < own.y + size.y;
         }
     }
 
