@@ -26,10 +26,12 @@ namespace _garmelix.Example
             while (!Application.quitRequested && (line = Console.ReadLine()) != null)
             {
                 string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                int frames = words.Length > 0 && int.TryParse(words[0], out int n) ? n : 1;
+                int n = 0;
+                bool counted = words.Length > 0 && int.TryParse(words[0], out n);
+                int frames = counted ? n : 1;
                 bool show = false;
                 var keys = new System.Collections.Generic.List<KeyCode>();
-                foreach (string word in words.Skip(words.Length > 0 && int.TryParse(words[0], out _) ? 1 : 0))
+                foreach (string word in words.Skip(counted ? 1 : 0))
                 {
                     if (Enum.GetNames(typeof(KeyCode)).Contains(word))
                         keys.Add(Enum.Parse<KeyCode>(word));
@@ -56,7 +58,7 @@ namespace _garmelix.Example
         /// <summary>Calls a script's public method of that name that takes nothing, as a button would.</summary>
         static bool Click(string method)
         {
-            foreach (MonoBehaviour script in Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.transform.GetComponentsInChildren<MonoBehaviour>()))
+            foreach (MonoBehaviour script in Engine.Objects.Where(o => o.transform.parent == null).SelectMany(o => o.transform.GetComponentsInChildren<MonoBehaviour>()))
             {
                 MethodInfo m = script.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly, Type.EmptyTypes);
                 if (m != null)

@@ -142,8 +142,9 @@ namespace _garmelix.Example
         static void Pickup(string name, float x, string tag, UnityEvent action)
         {
             GameObject go = Make(name, x, 0f, tag);
-            go.AddComponent<CircleCollider2D>().isTrigger = true;
-            go.GetComponent<CircleCollider2D>().radius = 0.3f;
+            CircleCollider2D circle = go.AddComponent<CircleCollider2D>();
+            circle.isTrigger = true;
+            circle.radius = 0.3f;
             Add<ItemCarrier>(go, "action", action, "A", 0.2f, "f", 1f);
         }
 
