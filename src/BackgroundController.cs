@@ -11,6 +11,16 @@ namespace _garmelix
         private Vector2 lastPosition = Vector2.zero;
         private Vector2 currentPosition;
 
+        void Start()
+        {
+            // Starts from the player's placed position, so the first frame moves the background
+            // by the first step only.
+            if (player != null)
+            {
+                lastPosition = player.position;
+            }
+        }
+
         // Update is called once per frame
         void Update()
         {

@@ -68,7 +68,7 @@ namespace _garmelix
                 {
                     PauseMenu();
                 }
-                else if(currentGameState == GameState.GS_PAUSEMENU)
+                else if(currentGameState == GameState.GS_OPTIONS)
                     InGame();
             }
             if(currentGameState == GameState.GS_GAME)
@@ -117,11 +117,14 @@ namespace _garmelix
 
         public void PauseMenu()
         {
+            // Stops the frame time, so everything that moves by it waits behind the menu.
+            Time.timeScale = 0f;
             SetGameState(GameState.GS_PAUSEMENU);
         }
 
         public void InGame()
         {
+            Time.timeScale = 1f;
             SetGameState(GameState.GS_GAME);
         }
 

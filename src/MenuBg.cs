@@ -27,7 +27,7 @@ namespace _garmelix
             {
                 // Carries the overshoot past maxX into the wrapped position, so the scroll speed
                 // stays even.
-                float x = maxX - transform.position.x;
+                float x = transform.position.x - maxX;
                 transform.position = startPos;
                 transform.Translate(x, 0f, 0f);
             }

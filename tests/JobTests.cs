@@ -303,7 +303,10 @@ namespace _garmelix.Tests
         [Fact]
         public void TheBackgroundFollowsThePlayerByItsMultiplier()
         {
-            Load(Scenes.Level);
+            // The player starts away from the origin: only its steps move the background.
+            SceneManager.LoadScene(Scenes.Level);
+            Engine.Step(0.02f);
+            Place(4f);
             Run(20, KeyCode.D);
             Assert.Equal(1f, Find("Background").transform.position.x, 3);
         }
@@ -316,11 +319,14 @@ namespace _garmelix.Tests
             Assert.Equal("00:01", Game.timerText.text);
             Run(1, KeyCode.Escape);
             Assert.True(Game.pauseMenuCanvas.enabled && !Game.inGameCanvas.enabled);
+            float enemy = Find("Enemy").transform.position.x;
             Run(100);
             Assert.Equal("00:01", Game.timerText.text);
+            Assert.Equal(enemy, Find("Enemy").transform.position.x);
             Run(1);
             Run(1, KeyCode.Escape);
             Assert.Equal(GameState.GS_GAME, Game.currentGameState);
+            Assert.Equal(1f, Time.timeScale);
             Game.Options();
             Assert.True(Game.optionsCanvas.enabled);
             int quality = QualitySettings.GetQualityLevel();
