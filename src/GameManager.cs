@@ -13,7 +13,7 @@ namespace _garmelix
         int score = 0;
         int keysFound = 0;
         int lives = 3;
-        int killedEnenmies = 0;
+        int killedEnemies = 0;
 
         float timer = 0f;
 
@@ -164,9 +164,9 @@ namespace _garmelix
                 return false;
             }
         }
-        public void AddLives(int points)
+        public void AddLives(int count)
         {
-            lives += points;
+            lives += count;
             // Hearts 0 to lives-1 are shown and the rest up to index 2 hidden. lives must stay
             // within 0 to 3, and heartsTab must hold three images.
             for (int i = 0; i < lives; i++)
@@ -174,10 +174,10 @@ namespace _garmelix
             for (int i = lives; i < 3; i++)
                 heartsTab[i].enabled = false;
         }
-        public void AddEnemies(int points)
+        public void AddEnemies(int count)
         {
-            killedEnenmies += points;
-            enemiesText.text = (killedEnenmies).ToString("D3");
+            killedEnemies += count;
+            enemiesText.text = (killedEnemies).ToString("D3");
         }
         public int GetLives()
         {

@@ -87,20 +87,20 @@ namespace _garmelix
         {
             tripleShot = value;
         }
-        public void Shot(bool ads = false)
+        public void Shot(bool extra = false)
         {
             if (!enabled) return;
-            // ads marks the extra triple-shot bullets, which skip the cooldown check and the
-            // sound.
-            if (0f != coolDownTime && !ads) return;
+            // extra is set for the triple shot's added bullets, which skip the cooldown check and
+            // the sound.
+            if (0f != coolDownTime && !extra) return;
             coolDownTime = coolDown;
-            if (tripleShot && !ads)
+            if (tripleShot && !extra)
             {
                 // Two extra bullets plus this one make three; their random ySpeed spreads them.
                 for (int i = 0; i < 2; i++)
                     Shot(true);
             }
-            if(!ads) GetComponent<AudioSource>().PlayOneShot(GetComponent<AudioSource>().clip);
+            if(!extra) GetComponent<AudioSource>().PlayOneShot(GetComponent<AudioSource>().clip);
 
             Debug.Log("shotttt");
             if (transform.lossyScale.x > 0)

@@ -24,21 +24,21 @@ namespace _garmelix
         private Vector2 startPosition;
 
         private float time = 0;
-        private Vector2 positon;
+        private Vector2 position;
 
 
         void Start()
         {
             startPosition = transform.position;
-            positon = startPosition;
+            position = startPosition;
         }
 
         void Update()
         {
             time += Time.deltaTime;
             // Sine bob around the start height, A units up and down, f cycles per second.
-            positon.y = startPosition.y + A * Mathf.Sin(f * time * 2.0f * Mathf.PI);
-            transform.position = positon;
+            position.y = startPosition.y + A * Mathf.Sin(f * time * 2.0f * Mathf.PI);
+            transform.position = position;
         }
         private void OnTriggerEnter2D(Collider2D collision)
         {

@@ -22,7 +22,7 @@ namespace _garmelix
         private float dx = 0.0f;
         private float dy = 0.0f;
         private Vector2 startPoint = new Vector2(0.0f, 0.0f);
-        private float deltaTime = 0;
+        private float time = 0;
 
         void Awake()
         {
@@ -36,11 +36,11 @@ namespace _garmelix
         // Update is called once per frame
         void Update()
         {
-            deltaTime += Time.deltaTime;
+            time += Time.deltaTime;
             // Keeps the phase time in one period; T must not be zero.
-            deltaTime %= T;
-            dx = ax * Mathf.Sin(2 * Mathf.PI * deltaTime / T + xfi);
-            dy = ay * Mathf.Sin(2 * Mathf.PI * deltaTime / T + yfi);
+            time %= T;
+            dx = ax * Mathf.Sin(2 * Mathf.PI * time / T + xfi);
+            dy = ay * Mathf.Sin(2 * Mathf.PI * time / T + yfi);
             transform.position = new Vector3(startPoint.x + dx, startPoint.y + dy, transform.position.z);
         }
     }

@@ -219,15 +219,15 @@ namespace _garmelix
         bool isGrounded()
         {
 
-            Vector3 rayOffSetOnXAxis = new Vector3(0f, -1f, 0f);
-            Debug.DrawRay(transform.position + rayOffSetOnXAxis, Vector2.left * 0.3f, Color.green, 1f, false);
-            Debug.DrawRay(transform.position + rayOffSetOnXAxis, Vector2.down * 0.1f, Color.blue, 1f, false);
+            Vector3 yOffset = new Vector3(0f, -1f, 0f);
+            Debug.DrawRay(transform.position + yOffset, Vector2.left * 0.3f, Color.green, 1f, false);
+            Debug.DrawRay(transform.position + yOffset, Vector2.down * 0.1f, Color.blue, 1f, false);
 
-            Debug.DrawRay(transform.position + rayOffSetOnXAxis, Vector2.right * 0.3f, Color.green, 1f, false);
-            Debug.DrawRay(transform.position + rayOffSetOnXAxis, Vector2.up * 0.1f, Color.blue, 1f, false);
+            Debug.DrawRay(transform.position + yOffset, Vector2.right * 0.3f, Color.green, 1f, false);
+            Debug.DrawRay(transform.position + yOffset, Vector2.up * 0.1f, Color.blue, 1f, false);
             // Grounded when a 0.6 x 0.2 box one unit below the pivot overlaps anything on
             // groundLayer.
-            return Physics2D.OverlapBox((Vector2)(transform.position + rayOffSetOnXAxis), new Vector2(0.6f, 0.2f), 0f, groundLayer.value);
+            return Physics2D.OverlapBox((Vector2)(transform.position + yOffset), new Vector2(0.6f, 0.2f), 0f, groundLayer.value);
         }
     }
 }
