@@ -31,7 +31,7 @@ namespace _garmelix
             currentPosition = player.position;
             // The background moves by mltp times the player's step this frame. For example, mltp
             // 0.5 and a 2-unit step shift it 1 unit.
-            transform.Translate(mltp * (currentPosition - (lastPosition)));
+            transform.Translate(mltp * (currentPosition - lastPosition));
             lastPosition = currentPosition;
         }
     }

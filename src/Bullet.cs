@@ -31,18 +31,15 @@ namespace _garmelix
             {
                 Destroy(gameObject);
             }
-            float x;
             if(sinusBullets == true)
             {
-                float counter = 0f;
                 float frequency = 25f;
                 float magnitude = 0.25f;
                 // This is the derivative of 0.25·sin(25t), so the bullet weaves 0.25 units either
                 // side of its line. The peak vertical speed is 6.25.
-                counter = magnitude * frequency * Mathf.Cos(Time.realtimeSinceStartup * frequency);
-                ySpeed = counter;
+                ySpeed = magnitude * frequency * Mathf.Cos(Time.realtimeSinceStartup * frequency);
             }
-            x = speed * Time.deltaTime;
+            float x = speed * Time.deltaTime;
             transform.Translate(x, ySpeed * Time.deltaTime, 0);
             // Only horizontal travel counts toward range, so the weave does not shorten it.
             distance += Mathf.Abs(x);

@@ -15,8 +15,6 @@ namespace _garmelix
         public void Damage(float value)
         {
             hp -= value;
-            SpriteRenderer sr;
-            Color col;
             if (hp <= 0)
             {
                 foreach (SpriteRenderer sp in GetComponentsInChildren<SpriteRenderer>())
@@ -28,8 +26,8 @@ namespace _garmelix
                 // play.
                 Invoke("SelfDestroy", 1f);
             }
-            sr = GetComponent<SpriteRenderer>();
-            col = sr.color;
+            SpriteRenderer sr = GetComponent<SpriteRenderer>();
+            Color col = sr.color;
             // Alpha fades with the remaining hp. With maxHp 4, one point of damage gives 0.75.
             // maxHp must be non-zero.
             col.a = hp / maxHp;

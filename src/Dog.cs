@@ -89,7 +89,7 @@ namespace _garmelix
                 hp--;
                 // The tint moves from white toward color as hp falls. With maxHp 4 and hp 3, the
                 // blend is 0.25.
-                spRenderer.color = Color.Lerp(Color.white, color, (float)(maxHp - hp) / (float)maxHp);
+                spRenderer.color = Color.Lerp(Color.white, color, (float)(maxHp - hp) / maxHp);
                 // Death fires only when hp reaches exactly zero, so maxHp must be at least 1.
                 if (hp == 0) DogDead();
                 Debug.Log("Trafony");

@@ -109,7 +109,7 @@ namespace _garmelix
                         PlayerPrefs.SetInt("keyHighScore193443", highScore);
                     }
                     ResScoreText.text = "Score: " + score.ToString();
-                    ResHighScoreText.text = "The best score: " + (highScore).ToString();
+                    ResHighScoreText.text = "The best score: " + highScore.ToString();
 
                 }
             }
@@ -177,7 +177,7 @@ namespace _garmelix
         public void AddEnemies(int count)
         {
             killedEnemies += count;
-            enemiesText.text = (killedEnemies).ToString("D3");
+            enemiesText.text = killedEnemies.ToString("D3");
         }
         public int GetLives()
         {

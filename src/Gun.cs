@@ -104,7 +104,7 @@ namespace _garmelix
 
             Debug.Log("shotttt");
             if (transform.lossyScale.x > 0)
-                bulletComponent = Instantiate(bullet, transform.position + (Vector3)(offset), rotation).GetComponent<Bullet>();
+                bulletComponent = Instantiate(bullet, transform.position + (Vector3)offset, rotation).GetComponent<Bullet>();
             else
             {
                 // With a negative x scale the offset is mirrored and the bullet flies left.

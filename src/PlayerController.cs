@@ -172,7 +172,7 @@ namespace _garmelix
 
                 // SetParent cannot be called while the object is being deactivated, so skip it
                 // then.
-                if (transform.gameObject.activeInHierarchy)
+                if (gameObject.activeInHierarchy)
                     transform.SetParent(null);
             }
         }
@@ -227,7 +227,7 @@ namespace _garmelix
             Debug.DrawRay(transform.position + yOffset, Vector2.up * 0.1f, Color.blue, 1f, false);
             // Grounded when a 0.6 x 0.2 box one unit below the pivot overlaps anything on
             // groundLayer.
-            return Physics2D.OverlapBox((Vector2)(transform.position + yOffset), new Vector2(0.6f, 0.2f), 0f, groundLayer.value);
+            return Physics2D.OverlapBox(transform.position + yOffset, new Vector2(0.6f, 0.2f), 0f, groundLayer.value);
         }
     }
 }
