@@ -6,7 +6,7 @@ using Xunit;
 
 namespace _garmelix.Tests
 {
-    public class JobTests : Play
+    public class GameTests : Play
     {
         [Fact]
         public void MainMenuScrollsItsBackgroundAndItsButtonsStartTheLevelOrQuit()
