@@ -305,7 +305,7 @@ namespace _garmelix.Tests
         {
             // The player starts away from the origin: only its steps move the background.
             SceneManager.LoadScene(Scenes.Level);
-            Engine.Step(0.02f);
+            Engine.Step(FrameTime);
             Place(4f);
             Run(20, KeyCode.D);
             Assert.Equal(1f, Find("Background").transform.position.x, 3);

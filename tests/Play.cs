@@ -13,7 +13,7 @@ namespace _garmelix.Tests
     /// <summary>Loads the example's scenes and runs frames as the example does.</summary>
     public abstract class Play
     {
-        const float FrameTime = 0.02f;
+        protected const float FrameTime = 0.02f;
 
         static Play()
         {
